@@ -162,7 +162,7 @@ namespace LoLMobile
 			if(prf.GetString ("sifre","yok") == "yok"){
 				editor.PutString ("sifre", "");
 			}
-			if(prf.GetString ("locIP","yok") == "yok"){
+			if(prf.GetString ("locIp","yok") == "yok"){
 				editor.PutString ("locIp", "");
 			}
 			if(prf.GetString ("extIp","yok") == "yok"){

@@ -121,17 +121,17 @@ namespace LoLMobile {
 		/// <summary>POCO container for the "id" resources.</summary>
 		public class Id {
 
-			public const int MyButton = 2131230739;
+			public const int button1 = 2131230739;
 
-			public const int SignIn = 2131230738;
+			public const int buttonSignIn = 2131230738;
 
-			public const int SignUp = 2131230740;
+			public const int buttonSignUp = 2131230740;
 
 			public const int adjust_height = 2131230720;
 
 			public const int adjust_width = 2131230721;
 
-			public const int connectviaCodeIp = 2131230743;
+			public const int buttonConnectCode = 2131230743;
 
 			public const int editText1 = 2131230735;
 
@@ -165,7 +165,7 @@ namespace LoLMobile {
 
 			public const int linearLayout4 = 2131230726;
 
-			public const int linearLayout5 = 2131230729;
+			public const int linearlayout5 = 2131230729;
 
 			public const int linearLayout6 = 2131230737;
 
@@ -192,6 +192,8 @@ namespace LoLMobile {
 			public const int view1 = 2131230750;
 
 			public const int virtEditText = 2131230736;
+
+			public const int adLayoutt = 2131230756;
 
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -301,6 +303,32 @@ namespace LoLMobile {
 			public const int test_interstitial_ad_unit_id = 2131034143;
 
 			public const int wrongMailPass = 2131034134;
+
+			public const int banner_ad_unit_id = 2131034146;
+
+			public const int noInternet = 2131034147;
+
+			public const int youAreNotRegistered = 2131034148;
+
+			public const int unknownError = 2131034149;
+
+			public const int youDontHaveInternet = 2131034150;
+
+			public const int connectViaCode = 2131034151;
+
+			public const int connectViaEmailPassword = 2131034152;
+
+			public const int whatShouldbyour3rdip = 2131034153;
+
+			public const int whatShouldbyourIp = 2131034154;
+
+			public const int isLocIPOrExtIpSuspicius = 2131034155;
+
+			public const int clientIsNotRunning = 2131034156;
+
+			public const int clientDoesnNotUseDesktopApp = 2131034157;
+
+			public const int callOrTRTMoleChampion = 2131034158;
 
 			static String() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
