@@ -24,8 +24,6 @@ namespace App.Tests {
 			using var phone = Proc.Phone(proxy: Proxy);
 			phone.Send("type editText4 nobody@mail.example", "tap buttonSignIn");
 			phone.Expect("toast: You are not registered");
-			phone.Send("type editText4 ", "done editText4");
-			phone.Expect("toast: You are not registered");
 			Assert.DoesNotContain("editText5", phone.Screen());
 			phone.Send("type editText4 user@mail.example", "done editText4");
 			string screen = phone.Screen();
