@@ -55,7 +55,7 @@ namespace LoLMobile
 		public bool hasadshown=false;
 		public static byte[][] waitingdatas = new byte[10][];
 		public bool isadshowing=false;
-		public string URL ="http://www.api-host.example/apip.php";
+		public string URL ="https://www.api-host.example/apip.php";
 		public string extIpadress;
 		public string locIpadress;
 		public static bool isStillConnected=true;
@@ -218,6 +218,7 @@ namespace LoLMobile
 			};
 
 
+			backgroundWorker1 = new BackgroundWorker();
 			backgroundWorker1.DoWork +=(object b,DoWorkEventArgs e)=>{
 				backgroundWorker1_DoWork(backgroundWorker1,null);
 			};
@@ -328,6 +329,7 @@ namespace LoLMobile
 				values["aa"] = "bak";
 				values["email"]=editTxt4.Text;
 				
+				try{
 				using (WebClient client = new WebClient ()) {
 					byte[] response = client.UploadValues (URL, values); 
 					
@@ -341,12 +343,16 @@ namespace LoLMobile
 						makeAToast(GetString(Resource.String.unknownError));
 					}
 				}
+				}catch(WebException){
+					makeAToast(GetString(Resource.String.noInternet));
+				}
 			} else {
 				
 				NameValueCollection values = new NameValueCollection(); 
 				values["aa"] = "gir";
 				values["email"]=editTxt4.Text;
 				values["sifre"]=editTxt5.Text;
+				try{
 				using (WebClient client = new WebClient ()) {
 					byte[] response = client.UploadValues (URL, values); 
 					
@@ -373,6 +379,9 @@ namespace LoLMobile
 						makeAToast(GetString(Resource.String.youDontHaveInternet));
 					}
 				}
+				}catch(WebException){
+					makeAToast(GetString(Resource.String.noInternet));
+				}
 			}
 		}
 
@@ -382,6 +391,7 @@ namespace LoLMobile
 			values["aa"] = "kayit";
 			values["email"]=editTxt4.Text;
 			values["sifre"]=editTxt5.Text;
+			try{
 			using (WebClient client = new WebClient ()) {
 				byte[] response = client.UploadValues (URL, values); 
 				
@@ -396,6 +406,9 @@ namespace LoLMobile
 					editor.Apply ();
 					
 				} 
+			}
+			}catch(WebException){
+				makeAToast(GetString(Resource.String.noInternet));
 			}
 		}
 		
@@ -454,6 +467,7 @@ namespace LoLMobile
 			mainactivity.isLoLStarted = false;
 			SecondActivity.destroyed = false;
 			mainactivity.isClientRunning = true;
+			isStillConnected = true;
 
 			if (editTxt1.Visibility == ViewStates.Visible) {
 				if (editTxt1.Text != "") {
@@ -462,6 +476,7 @@ namespace LoLMobile
 					}
 					  catch{
 						makeAToast("Ip Adress!");
+						FTServerCode.ipAddress=IPAddress.Parse("127.0.0.1");
 					}
 
 				}
@@ -787,6 +802,8 @@ namespace LoLMobile
 					
 				}catch (Exception e) {
 					
+					isStillConnected = false;
+					isWaitingInput = 0;
 
 					if(timerState.tmr!=null)
 						timerState.tmr.Dispose();

@@ -130,7 +130,7 @@ namespace LoLMobile
 
 			base.OnResume ();
 			isArranged = 0;
-			if( !mInterstitialAd.IsLoaded || !mInterstitialAd.IsLoading) {
+			if( !mInterstitialAd.IsLoaded && !mInterstitialAd.IsLoading) {
 				RequestNewInterstitial();
 			}
 
@@ -350,7 +350,7 @@ namespace LoLMobile
 								MainActivity.secondactivity.LastClickPosData = output;
 							}
 								MainActivity.obj.SentInputToClient (output);
-							int pixel = bmp.GetPixel((int)e.GetX(),(int)e.GetY());
+							int pixel = bmp.GetPixel(Math.Min(Math.Max((int)e.GetX(),0),bmp.Width-1),Math.Min(Math.Max((int)e.GetY(),0),bmp.Height-1));
 							Android.Graphics.Color col = new Android.Graphics.Color(pixel);
 
 
@@ -415,8 +415,8 @@ namespace LoLMobile
 		{
 
 			// Leaving before the game starts, while the client runs and is connected, sends the
-			// two bytes 'd','e'. It then waits until FTServerCode.isWaitingInput is no longer 1
-			// before re-enabling the button and closing.
+			// two bytes 'd','e'. It then waits until FTServerCode.isWaitingInput is no longer 1 (sent,
+			// or the connection failed) before re-enabling the button and closing.
 			if (!mainactivityS.isLoLStarted && mainactivityS.isClientRunning && MainActivity.isStillConnected) {
 				byte[] c;
 

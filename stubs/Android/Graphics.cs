@@ -1,4 +1,5 @@
 // Stand-in for Android.Graphics: bitmaps decoded with StbImageSharp, colours, points and rectangles.
+using System;
 using System.IO;
 using StbImageSharp;
 
@@ -8,7 +9,8 @@ namespace Android.Graphics {
 		public int Width { get; internal set; }
 		public int Height { get; internal set; }
 
-		public int GetPixel(int x, int y) => Pixels[y * Width + x];
+		// As Android's, it throws for a point outside the bitmap.
+		public int GetPixel(int x, int y) => (uint)x < Width && (uint)y < Height ? Pixels[y * Width + x] : throw new ArgumentException("x and y must be within the bitmap");
 
 		internal Bitmap Scaled(int width, int height) {
 			var scaled = new Bitmap { Width = width, Height = height, Pixels = new int[width * height] };

@@ -6,23 +6,25 @@ using Xunit;
 
 namespace App.Tests {
 	public class AccountTests {
-		const string Proxy = "http://127.0.0.1:5080";
+		const string Form = "http://127.0.0.1:5080", Proxy = "http://127.0.0.1:5443";
 
 		/// <summary>The account API stand-in, with one account registered through its kayit form, as the desktop program does.</summary>
 		static Proc Api() {
-			var api = new Proc("ApiServer", "--urls " + Proxy + " --desktop 127.0.0.2");
-			api.Expect("Now listening");
+			var api = new Proc("ApiServer", $"--urls \"{Form};https://127.0.0.1:5443\" --desktop 127.0.0.2 --cert {Proc.Cert}");
+			api.Expect("Application started");
 			var form = new Dictionary<string, string> { ["aa"] = "kayit", ["email"] = "user@mail.example", ["sifre"] = "secret" };
 			using var client = new HttpClient();
-			Assert.Equal("1;1;user@mail.example;secret", client.PostAsync(Proxy + "/apip.php", new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
+			Assert.Equal("1;1;user@mail.example;secret", client.PostAsync(Form + "/apip.php", new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
 			return api;
 		}
 
 		[Fact]
 		public void SignInFirstAsksWhetherTheEmailIsRegistered() {
-			using var api = Api();
 			using var phone = Proc.Phone(proxy: Proxy);
 			phone.Send("type editText4 nobody@mail.example", "tap buttonSignIn");
+			phone.Expect("toast: No internet connection");
+			using var api = Api();
+			phone.Send("tap buttonSignIn");
 			phone.Expect("toast: You are not registered");
 			Assert.DoesNotContain("editText5", phone.Screen());
 			phone.Send("type editText4 user@mail.example", "done editText4");

@@ -18,12 +18,15 @@ namespace App.Tests {
 		readonly List<string> lines = new List<string>();
 		int seen;
 
+		/// <summary>The account API's certificate, which the phone trusts when it runs behind the API's proxy.</summary>
+		public static readonly string Cert = Path.Combine(Path.GetTempPath(), "api-host.pem");
+
 		public Proc(string stub, string args, string proxy = null) {
 			string output = Path.GetRelativePath(Path.Combine(Root, "tests", "App.Tests"), AppContext.BaseDirectory);
 			var info = new ProcessStartInfo("dotnet", $"{Path.Combine(Root, "stubs", stub, output, stub + ".dll")} {args}") {
 				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true
 			};
-			if (proxy != null) info.Environment["http_proxy"] = proxy;
+			if (proxy != null) (info.Environment["https_proxy"], info.Environment["SSL_CERT_FILE"]) = (proxy, Cert);
 			process = Process.Start(info);
 			process.OutputDataReceived += (s, e) => {
 				lock (lines) if (e.Data != null) { lines.Add(e.Data); Monitor.PulseAll(lines); }

@@ -69,6 +69,9 @@ namespace App.Tests {
 			desktop.Expect("tap 0.250 0.250");
 			phone.Send("touch down 960 200", "touch move 960 500", "touch up 960 500");
 			desktop.Expect("scroll 0.278 0.500 0.185");
+			phone.Send("touch down 1900 500", "touch up 2000 500");
+			desktop.Expect("tap 1.042 0.463");
+			Assert.Contains("imageView1 ", phone.Screen());
 		}
 
 		[Fact]
@@ -139,13 +142,21 @@ namespace App.Tests {
 		}
 
 		[Fact]
-		public void BackBeforeTheGameStartsLeavesTheDesktop() {
-			using var desktop = Proc.Desktop(Proc.Frames());
-			using var phone = Proc.Connected();
-			phone.Send("back");
-			desktop.Expect("leave");
-			phone.Expect("activity: MainActivity");
-			Assert.Contains("button1 Button text=\"Connect\"\n", phone.Screen());
+		public void BackBeforeTheGameStartsLeavesTheDesktopAndALostDesktopClosesThePicture() {
+			using (var desktop = Proc.Desktop(Proc.Frames()))
+			using (var phone = Proc.Connected()) {
+				phone.Send("back");
+				desktop.Expect("leave");
+				phone.Expect("activity: MainActivity");
+				Assert.Contains("button1 Button text=\"Connect\"\n", phone.Screen());
+			}
+			using (var lost = Proc.Desktop(Proc.Frames()))
+			using (var phone = Proc.Connected()) {
+				lost.Dispose();
+				phone.Expect("toast: Could not connect to the desktop");
+				phone.Expect("activity: MainActivity");
+				Assert.Contains("button1 Button text=\"Connect\"\n", phone.Screen());
+			}
 		}
 
 		[Fact]
