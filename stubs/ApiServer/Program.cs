@@ -16,9 +16,6 @@ var builder = WebApplication.CreateBuilder(args);
 string desktop = builder.Configuration["desktop"];
 
 var signing = new CertificateRequest("CN=www.api-host.example", RSA.Create(2048), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-var names = new SubjectAlternativeNameBuilder();
-names.AddDnsName("www.api-host.example");
-signing.CertificateExtensions.Add(names.Build());
 var certificate = signing.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1));
 File.WriteAllText(builder.Configuration["cert"], certificate.ExportCertificatePem());
 builder.WebHost.ConfigureKestrel(kestrel => {
