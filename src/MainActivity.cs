@@ -33,7 +33,7 @@ namespace LoLMobile
 		public static Button buttonSignUp;
 		public static Button buttonConnectViaCode;
 		public static Button infoButton;
-		public static int isValidData=0;
+		public static int qualityScore=0;
 		public static TextView txtView1;
 		public static TextView txtView2;
 		public static TextView txtView3;
@@ -696,31 +696,31 @@ namespace LoLMobile
 						int intlen = BitConverter.ToInt32(clientData, 0);
 						if (intlen >= 0 && intlen <= int.MaxValue - 4 && lastBmpLength != intlen) {
 							if(recv!=intlen+4){
-								int xxxxx=recv;
-								System.IO.MemoryStream data1 = new System.IO.MemoryStream();
+								int received=recv;
+								System.IO.MemoryStream frameData = new System.IO.MemoryStream();
 								
-								data1.Write(clientData,0,Math.Min(recv,intlen+4));
-								int cnts=0;
-								while(xxxxx<intlen+4){
-									cnts++;
-									byte[] data2 = new byte[102400];
-									int recvcvc = sock.Receive(data2,Math.Min(data2.Length,intlen+4-xxxxx),SocketFlags.None);
+								frameData.Write(clientData,0,Math.Min(recv,intlen+4));
+								int chunkCount=0;
+								while(received<intlen+4){
+									chunkCount++;
+									byte[] chunk = new byte[102400];
+									int chunkLength = sock.Receive(chunk,Math.Min(chunk.Length,intlen+4-received),SocketFlags.None);
 
-									data1.Write(data2,0,recvcvc);
-									xxxxx+=recvcvc;
-									if(recv==xxxxx)
+									frameData.Write(chunk,0,chunkLength);
+									received+=chunkLength;
+									if(recv==received)
 										break;
 									else
-										recv=xxxxx;
+										recv=received;
 
 								}
 						
-								clientData=data1.ToArray();
-								double DArr = cnts * 0.07;
-								if (DArr > 1) {
-									isValidData-=(int)DArr;
+								clientData=frameData.ToArray();
+								double scoreDrop = chunkCount * 0.07;
+								if (scoreDrop > 1) {
+									qualityScore-=(int)scoreDrop;
 								}
-								if(isValidData<-5){
+								if(qualityScore<-5){
 									byte[] input = new byte[1];
 									input[0] = System.Convert.ToByte('d');
 
@@ -728,29 +728,29 @@ namespace LoLMobile
 									byte[] input2 = new byte[1];
 									input2[0] = System.Convert.ToByte('q');
 
-									var message3 = new byte[input.Length + input2.Length];
-									input.CopyTo(message3, 0);
-									input2.CopyTo(message3, input.Length);
-									SentInputToClient(message3);
+									var message = new byte[input.Length + input2.Length];
+									input.CopyTo(message, 0);
+									input2.CopyTo(message, input.Length);
+									SentInputToClient(message);
 									
-									isValidData = 0;
+									qualityScore = 0;
 								}
 							}
 
 							if (recv == intlen + 4 ) {
 								
-								Bitmap xxx = BitmapFactory.DecodeByteArray(clientData,4, intlen);
+								Bitmap decoded = BitmapFactory.DecodeByteArray(clientData,4, intlen);
 								
-								if(xxx!=null){
-									bmp = xxx;
+								if(decoded!=null){
+									bmp = decoded;
 								}
 
-								if(isValidData<20)
+								if(qualityScore<20)
 								{
-									isValidData++;
+									qualityScore++;
 								}
 								else{
-									isValidData = 0;
+									qualityScore = 0;
 									byte[] input = new byte[1];
 									input[0] = System.Convert.ToByte('i');
 
@@ -758,10 +758,10 @@ namespace LoLMobile
 									byte[] input2 = new byte[1];
 									input2[0] = System.Convert.ToByte('q');
 
-									var message3 = new byte[input.Length + input2.Length];
-									input.CopyTo(message3, 0);
-									input2.CopyTo(message3, input.Length);
-									SentInputToClient(message3);
+									var message = new byte[input.Length + input2.Length];
+									input.CopyTo(message, 0);
+									input2.CopyTo(message, input.Length);
+									SentInputToClient(message);
 									
 								}
 							}
