@@ -296,13 +296,13 @@ namespace LoLMobile
 
 		public void makeBigger(){
 			this.RunOnUiThread (() => {
-				float Vall=infoButton.ScaleX;
-				if(Vall<2.5)
+				float scale=infoButton.ScaleX;
+				if(scale<2.5)
 				{
 					
-					Vall*=1.3f;
-					infoButton.ScaleX=Vall;
-					infoButton.ScaleY=Vall;
+					scale*=1.3f;
+					infoButton.ScaleX=scale;
+					infoButton.ScaleY=scale;
 					infoButton.SetX((infoButton.Width/2)*(infoButton.ScaleX-1));
 					infoButton.SetY((infoButton.Height/2)*(infoButton.ScaleY-1));
 					
@@ -441,10 +441,10 @@ namespace LoLMobile
 					editTxt1.Visibility = ViewStates.Gone;
 					txtView3.Text = GetString(Resource.String.whatShouldbyour3rdip);
 
-					string[] abc = deviceIP.ToString().Split('.');
+					string[] deviceIpParts = deviceIP.ToString().Split('.');
 
 					if(editTxt2.Text==""){
-						editTxt2.Text=abc[2];
+						editTxt2.Text=deviceIpParts[2];
 					}
 					editTxt3.RequestFocus();
 				} else {
@@ -481,19 +481,19 @@ namespace LoLMobile
 
 				}
 			} else if (editTxt2.Visibility == ViewStates.Visible) {
-				string[] abc = deviceIP.ToString().Split('.');
+				string[] deviceIpParts = deviceIP.ToString().Split('.');
 				
-				string xx = "";
-				string HHHY = "192.168.";
+				string address = "";
+				string localNetworkPrefix = "192.168.";
 				if (editTxt2.Text == ""||int.Parse(editTxt2.Text)>254) {
-					editTxt2.Text = abc [2];
+					editTxt2.Text = deviceIpParts [2];
 				}
-				xx+=HHHY+ editTxt2.Text + ".";
+				address+=localNetworkPrefix+ editTxt2.Text + ".";
 				if (editTxt3.Text == ""||int.Parse(editTxt3.Text)>254) {
-					editTxt3.Text = abc [3];
+					editTxt3.Text = deviceIpParts [3];
 				}
-				xx += editTxt3.Text;
-				FTServerCode.ipAddress=IPAddress.Parse(xx);
+				address += editTxt3.Text;
+				FTServerCode.ipAddress=IPAddress.Parse(address);
 			} else if (prf.GetString ("email","") !=""&&
 			           prf.GetString ("sifre","")!=""&&prf.GetString ("locIp","")!="") {
 				if(checkWifiOnAndConnected()){
@@ -598,15 +598,15 @@ namespace LoLMobile
 
 				int intaddress = wifiInfo.IpAddress;
 			
-				long l2;
+				long address;
 				if(intaddress<0){
-					l2= (long)(uint)intaddress;
+					address= (long)(uint)intaddress;
 				}
 				else{
-					l2=(long) intaddress;
+					address=(long) intaddress;
 				}
 				
-				deviceIP = new System.Net.IPAddress(l2);
+				deviceIP = new System.Net.IPAddress(address);
 		
 				return true; // Connected to an access point
 			}
