@@ -476,7 +476,7 @@ namespace LoLMobile
 					}
 					  catch{
 						makeAToast("Ip Adress!");
-						FTServerCode.ipAddress=IPAddress.Parse("127.0.0.1");
+						FTServerCode.ipAddress=IPAddress.Loopback;
 					}
 
 				}
@@ -508,11 +508,11 @@ namespace LoLMobile
 					
 			}
 
-			if (FTServerCode.ipAddress.ToString () != "127.0.0.1") {
+			if (!FTServerCode.ipAddress.Equals (IPAddress.Loopback)) {
 				obj = new FTServerCode ();
 				FTServerCode.isReceived=1;
 				timerState = new TimerExampleState();
-				System.Threading.Timer timer = new System.Threading.Timer(new TimerCallback(CheckStatus),timerState,(int)10, (int)200);
+				System.Threading.Timer timer = new System.Threading.Timer(new TimerCallback(CheckStatus),timerState,10, 200);
 				timerState.tmr = timer;
 				SecondActivity.isArranged = 0;
 			} else {
@@ -600,10 +600,10 @@ namespace LoLMobile
 			
 				long address;
 				if(intaddress<0){
-					address= (long)(uint)intaddress;
+					address= (uint)intaddress;
 				}
 				else{
-					address=(long) intaddress;
+					address=intaddress;
 				}
 				
 				deviceIP = new System.Net.IPAddress(address);
@@ -629,7 +629,7 @@ namespace LoLMobile
 		}
 		
 		public class FTServerCode {
-			public static IPAddress ipAddress = System.Net.IPAddress.Parse("127.0.0.1");
+			public static IPAddress ipAddress = System.Net.IPAddress.Loopback;
 			
 			public static IPEndPoint ipEnd;
 			public static Socket sock;

@@ -310,8 +310,8 @@ namespace LoLMobile
 							// screen height, then the start point as fractions of the picture
 							// size.
 							float dY= (e.GetY() - MainActivity.secondactivity.cursorLastPos.Y)/MainActivity.secondactivity.screenHeight;
-							float clickedX = (float)MainActivity.secondactivity.cursorLastPos.X / SecondActivity.pictureBox1.Width;
-							float clickedY= (float)MainActivity.secondactivity.cursorLastPos.Y / SecondActivity.pictureBox1.Height;
+							float clickedX = MainActivity.secondactivity.cursorLastPos.X / SecondActivity.pictureBox1.Width;
+							float clickedY= MainActivity.secondactivity.cursorLastPos.Y / SecondActivity.pictureBox1.Height;
 							byte[] dataX  = BitConverter.GetBytes(clickedX);
 							byte[] dataY  = BitConverter.GetBytes(clickedY);
 							byte[] selector = {(byte)'s'};
@@ -330,8 +330,8 @@ namespace LoLMobile
 							Android.Util.Log.Error("position:","X: "+e.GetX()+"  Y:"+e.GetY());
 							// Tap message, 9 bytes: 'm', then X and Y as 0..1 fractions of the
 							// picture size.
-							float tmpX = (float)e.GetX()/SecondActivity.pictureBox1.Width;
-							float tmpY = (float)e.GetY()/SecondActivity.pictureBox1.Height;
+							float tmpX = e.GetX()/SecondActivity.pictureBox1.Width;
+							float tmpY = e.GetY()/SecondActivity.pictureBox1.Height;
 							byte[] selection = {(byte)'m'};
 							byte[] dataX 	= BitConverter.GetBytes(tmpX);
 							byte[] dataY 	= BitConverter.GetBytes(tmpY);
@@ -444,8 +444,8 @@ namespace LoLMobile
 	}
 
 	/// <summary>
-	/// Connect with a time limit. On timeout the socket is closed and SocketException 10060, the
-	/// Windows Sockets timed-out code, is thrown. EndConnect rethrows any other connect failure.
+	/// Connect with a time limit. On timeout the socket is closed and a SocketException with
+	/// SocketError.TimedOut is thrown. EndConnect rethrows any other connect failure.
 	/// </summary>
 	public static class SocketExtensions {
 		public static void Connect(this Socket socket, EndPoint endpoint, 
@@ -460,7 +460,7 @@ namespace LoLMobile
 			else
 			{
 				socket.Close();
-				throw new SocketException(10060);
+				throw new SocketException((int)SocketError.TimedOut);
 			}
 		}
 

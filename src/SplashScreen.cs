@@ -106,7 +106,7 @@ namespace LoLMobile
 		public void prev(View v){
 			if (currentImage > 0) {
 				currentImage--;
-				if (((ViewGroup) viewswtcher).GetChildAt (0).IsShown) {
+				if (viewswtcher.GetChildAt (0).IsShown) {
 					((ImageView)viewswtcher.GetChildAt (1)).SetImageResource (imageNamesArray [currentImage]);
 					viewswtcher.ShowNext ();
 				} else {
@@ -122,7 +122,7 @@ namespace LoLMobile
 			// like exit.
 			if (currentImage < 7) {
 				currentImage++;
-				if (((ViewGroup) viewswtcher).GetChildAt (0).IsShown) {
+				if (viewswtcher.GetChildAt (0).IsShown) {
 					((ImageView)viewswtcher.GetChildAt (1)).SetImageResource (imageNamesArray [currentImage]);
 					viewswtcher.ShowNext ();
 				} else {
