@@ -509,7 +509,7 @@ namespace LoLMobile
 			}
 
 			if (!FTServerCode.ipAddress.Equals (IPAddress.Loopback)) {
-				obj = new FTServerCode ();
+				server = new FTServerCode ();
 				FTServerCode.isReceived=1;
 				timerState = new TimerExampleState();
 				System.Threading.Timer timer = new System.Threading.Timer(new TimerCallback(CheckStatus),timerState,10, 200);
@@ -617,7 +617,7 @@ namespace LoLMobile
 
 		private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e){
 			if (FTServerCode.isReceived == 1) {
-				obj.StartServer ();
+				server.StartServer ();
 			}
 		}
 
@@ -834,7 +834,7 @@ namespace LoLMobile
 			
 		}
 		
-		public static FTServerCode obj;
+		public static FTServerCode server;
 		
 	}
 }

@@ -29,7 +29,7 @@ namespace LoLMobile
 		public static ImageView pictureBox1;
 		public PointF LastClickPos = new PointF(0,0);
 		public static MainActivity mainactivityS;
-		public float diveder=0;
+		public float aspectRatio=0;
 		public static int isArranged=0;
 		public int screenWidth=0;
 		public int screenHeight=0;
@@ -143,22 +143,22 @@ namespace LoLMobile
 
 		/// <summary>
 		/// Sizes the picture to the frame's aspect ratio at full screen height, centred
-		/// horizontally. For a 1280x720 frame on a 2160x1080 screen, diveder is 1.78, so the
+		/// horizontally. For a 1280x720 frame on a 2160x1080 screen, aspectRatio is 1.78, so the
 		/// picture is 1920 wide at X 120 and the button is 120 square. isArranged stays 0 until the
 		/// measured width matches, so the sizing is redone on later frames.
 		/// </summary>
 		public void runOnUi(){
 		RunOnUiThread (() => {
 			if(isArranged==0 && MainActivity.FTServerCode.bmp != null){
-				diveder = (float)MainActivity.FTServerCode.bmp.Width/(float)MainActivity.FTServerCode.bmp.Height;
-				RelativeLayout.LayoutParams parm = new RelativeLayout.LayoutParams((int)(screenHeight*diveder),screenHeight);
+				aspectRatio = (float)MainActivity.FTServerCode.bmp.Width/(float)MainActivity.FTServerCode.bmp.Height;
+				RelativeLayout.LayoutParams parm = new RelativeLayout.LayoutParams((int)(screenHeight*aspectRatio),screenHeight);
 				pictureBox1.LayoutParameters = parm;
 				pictureBox1.SetX( screenWidth/2 - parm.Width/2);
-				int buttonsize = (screenWidth-(int)(pictureBox1.Height*diveder))/2;
+				int buttonsize = (screenWidth-(int)(pictureBox1.Height*aspectRatio))/2;
 				parm = new RelativeLayout.LayoutParams(buttonsize,buttonsize);
 				button.LayoutParameters = parm;
 				button.SetScaleType(ImageView.ScaleType.FitXy);
-				if(pictureBox1.Width == (int)(screenHeight*diveder)){
+				if(pictureBox1.Width == (int)(screenHeight*aspectRatio)){
 					isArranged =1;
 				}else{
 
@@ -324,7 +324,7 @@ namespace LoLMobile
 							dataY.CopyTo(output,selector.Length+sdata.Length+dataX.Length);
 
 							
-							MainActivity.obj.SentInputToClient (output);
+							MainActivity.server.SentInputToClient (output);
 							MainActivity.secondactivity.isCurserMoved=false;
 						}else{
 							Android.Util.Log.Error("position:","X: "+e.GetX()+"  Y:"+e.GetY());
@@ -349,7 +349,7 @@ namespace LoLMobile
 								MainActivity.secondactivity.LastClickPos = new PointF(tmpX , tmpY);
 								MainActivity.secondactivity.LastClickPosData = output;
 							}
-								MainActivity.obj.SentInputToClient (output);
+								MainActivity.server.SentInputToClient (output);
 							int pixel = bmp.GetPixel(Math.Min(Math.Max((int)e.GetX(),0),bmp.Width-1),Math.Min(Math.Max((int)e.GetY(),0),bmp.Height-1));
 							Android.Graphics.Color col = new Android.Graphics.Color(pixel);
 
@@ -418,16 +418,13 @@ namespace LoLMobile
 			// two bytes 'd','e'. It then waits until FTServerCode.isWaitingInput is no longer 1 (sent,
 			// or the connection failed) before re-enabling the button and closing.
 			if (!mainactivityS.isLoLStarted && mainactivityS.isClientRunning && MainActivity.isStillConnected) {
-				byte[] c;
-
 				byte[] d = {(byte)'d'};
 				byte[] e = {(byte)'e'};
 				byte[] f = new byte[d.Length+e.Length];
 				d.CopyTo(f,0);
 				e.CopyTo(f , d.Length);
-				c = f;
 				mainactivityS.isJustConnected = 0;
-				MainActivity.obj.SentInputToClient (c);
+				MainActivity.server.SentInputToClient (f);
 				do{} while (MainActivity.FTServerCode.isWaitingInput==1); 
 				mainactivityS.EnableButton(true);
 				SecondActivity.destroyed = true;
