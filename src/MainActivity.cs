@@ -782,7 +782,7 @@ namespace LoLMobile
 						if(SecondActivity.queueCounter>0){
 							sock.Send (waitingdatas[0]);
 							SecondActivity.queueCounter--;
-							for(int i=0;i<9;i++)
+							for(int i=0;i<waitingdatas.Length-1;i++)
 							{
 								waitingdatas[i] = waitingdatas[i+1];
 							}

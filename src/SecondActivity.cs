@@ -285,7 +285,7 @@ namespace LoLMobile
 		/// </summary>
 		public void addToQueue(byte[] byt){
 
-			if (queueCounter < 10) {
+			if (queueCounter < MainActivity.waitingdatas.Length) {
 				MainActivity.waitingdatas [queueCounter] = byt;
 				queueCounter++;
 			}

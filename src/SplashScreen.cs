@@ -120,7 +120,7 @@ namespace LoLMobile
 		public void next(View v){
 			// Indexes run 0..7. "Next" on the last image marks the tutorial as seen and closes it,
 			// like exit.
-			if (currentImage < 7) {
+			if (currentImage < imageNamesArray.Length - 1) {
 				currentImage++;
 				if (viewswtcher.GetChildAt (0).IsShown) {
 					((ImageView)viewswtcher.GetChildAt (1)).SetImageResource (imageNamesArray [currentImage]);
