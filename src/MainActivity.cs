@@ -52,7 +52,7 @@ namespace LoLMobile
 		public static bool isFirstConnectionOK=false;
 		public int isJustConnected = 0;
 		public static BackgroundWorker backgroundWorker1 = new BackgroundWorker();
-		public bool hasadshown=false;
+		public bool hasConnectAdShown=false;
 		public static byte[][] waitingdatas = new byte[10][];
 		public bool isadshowing=false;
 		public string URL ="https://www.api-host.example/apip.php";
@@ -74,7 +74,7 @@ namespace LoLMobile
 			public override void OnAdClosed ()
 			{
 				MainActivity.mainactivity.isadshowing = false;
-				MainActivity.mainactivity.hasadshown = true;
+				MainActivity.mainactivity.hasConnectAdShown = true;
 				isadshowedOnce = true;
 
 			}
@@ -259,24 +259,24 @@ namespace LoLMobile
 		public void showAnAd(){
 			this.RunOnUiThread (() => {
 
-				if(mInterstitialAd.IsLoaded && this.hasadshown==false
+				if(mInterstitialAd.IsLoaded && this.hasConnectAdShown==false
 					&& this.isadshowing==false&&!isadshowedOnce){
 					this.isadshowing=true;
-					this.hasadshown=false;
+					this.hasConnectAdShown=false;
 					mInterstitialAd.Show();
 					
 				}
 
-				else if(hasadshown==true&&isadshowing==false&&isadshowedOnce){
+				else if(hasConnectAdShown==true&&isadshowing==false&&isadshowedOnce){
 					StartActivity(typeof(SecondActivity));
 					SecondActivity.isArranged=0;
 					SecondActivity.destroyed = false;
 					isFirstConnectionOK = false;
 
-					this.hasadshown=false;
+					this.hasConnectAdShown=false;
 				}
 				else if(isadshowing==false){
-					this.hasadshown=true;
+					this.hasConnectAdShown=true;
 				}
 
 				this.hasShowAnAdFinished = true;
